@@ -27,7 +27,7 @@ public class FriendBlock : MonoBehaviour {
 	}
 
 	public void OnRecollect(){
-
+		GetComponent<Collider>().enabled = false;
 	}
 
 }

@@ -311,6 +311,15 @@ public class TrackGenerator : MonoBehaviour
 	}
 
 	private void CreateLight (Vector3 position, float range) {
+		GameObject g = new GameObject ("TrackLight");
+		Light l = g.AddComponent<Light> ();
+		l.range = range;
+		l.intensity = 1f;
+		l.renderMode = LightRenderMode.ForcePixel;
+		position.y = 40f;
+		g.transform.position = position;
+		g.AddComponent<TrackDestructor> ().SetDestructionDistance (TrackDestructionDistance);
+		g.GetComponent<TrackDestructor> ().SetTrackStartPosition (transform.position);
 	}
 	private bool ShouldGenerateObstacle () {
 		return true;
@@ -512,6 +521,7 @@ public class TrackGenerator : MonoBehaviour
 		scale.x = track.width;
 		scale.y = 3f;
 		scale.z = 1f;
+		go.GetComponent<BoxCollider> ().size = scale;
 		go.GetComponent<TextMesh> ().fontSize = (int)(track.width * 20f);
 		highScoreDisplayed = true;
 		go.layer = LayerMask.NameToLayer ("PlayerFloor");
