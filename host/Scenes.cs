@@ -106,7 +106,7 @@ namespace Host
 			return new[] { new Material { name = "Red" }, new Material { name = "Blue" } };
 		}
 
-		static ParticleSystem Particles()
+		public static ParticleSystem Particles()
 		{
 			GameObject g = Make("Debris");
 			g.AddComponent<MeshRenderer>();
@@ -230,14 +230,14 @@ namespace Host
 			info.damagePS = Particles();
 			marker.AddComponent<NewHighScore>();
 
-			GameObject track = Make("TrackGenerator", null, 0, 0, -50);
+			GameObject track = Make("TrackGenerator", null, 0, 0, -100);
 			TrackGenerator generator = track.AddComponent<TrackGenerator>();
 			generator.Player = player;
 			generator.TrackWarmUpLength = 200;
 			generator.TrackWidth = 24;
 			generator.TrackLength = 100;
 			generator.TrackDestructionDistance = 150;
-			generator.SmoothCount = 10;
+			generator.SmoothCount = 100;
 			generator.TrackMaterial = new Material { name = "Track" };
 			generator.TrackMaterial2 = new Material { name = "TrackBackup" };
 			generator.WallMaterial = new Material { name = "Wall" };

@@ -32,14 +32,7 @@ namespace UnityEngine
 	{
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
-		internal override Bounds WorldBox()
-		{
-			Bounds b = new Bounds(transform.TransformPoint(center), Vector3.zero);
-			Vector3 e = size * 0.5f;
-			for (int i = 0; i < 8; i++)
-				b.Encapsulate(transform.TransformPoint(center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
-			return b;
-		}
+		internal override Bounds WorldBox() { return Renderer.WorldBox(transform, new Bounds(center, size)); }
 	}
 
 	public class SphereCollider : Collider
@@ -81,9 +74,9 @@ namespace UnityEngine
 			{
 				if ((layerMask & (1 << g.layer)) == 0) continue;
 				MeshCollider mc = g.GetComponent<MeshCollider>();
-				if (mc == null || !mc.enabled || mc.sharedMesh == null) continue;
-				Vector3[] v = mc.sharedMesh.vertices;
-				int[] tris = mc.sharedMesh.triangles;
+				if (mc == null || !mc.enabled || mc.sharedMesh == null || !Crosses(Renderer.WorldBox(g.transform, mc.sharedMesh.bounds), origin, d)) continue;
+				Vector3[] v = mc.sharedMesh.verts;
+				int[] tris = mc.sharedMesh.tris;
 				for (int i = 0; i + 2 < tris.Length; i += 3)
 				{
 					float t = Intersect(origin, d, g.transform.TransformPoint(v[tris[i]]), g.transform.TransformPoint(v[tris[i + 1]]), g.transform.TransformPoint(v[tris[i + 2]]));
@@ -92,6 +85,25 @@ namespace UnityEngine
 				}
 			}
 			return hit.collider != null;
+		}
+
+		// Whether the ray passes through the box (slab test, with a margin).
+		static bool Crosses(Bounds box, Vector3 o, Vector3 d)
+		{
+			float near = 0, far = float.PositiveInfinity;
+			float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, min = { box.min.x - 0.01f, box.min.y - 0.01f, box.min.z - 0.01f }, max = { box.max.x + 0.01f, box.max.y + 0.01f, box.max.z + 0.01f };
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(ds[i]) < 1e-9f)
+				{
+					if (os[i] < min[i] || os[i] > max[i]) return false;
+					continue;
+				}
+				float a = (min[i] - os[i]) / ds[i], b = (max[i] - os[i]) / ds[i];
+				near = Math.Max(near, Math.Min(a, b));
+				far = Math.Min(far, Math.Max(a, b));
+			}
+			return near <= far;
 		}
 
 		// Moller-Trumbore; -1 on a miss.

@@ -24,11 +24,12 @@ namespace UnityEngine
 
 	public class Mesh : Object
 	{
-		Vector3[] verts = new Vector3[0];
+		internal Vector3[] verts = new Vector3[0];
+		internal int[] tris = new int[0];
 		Vector2[] uvs = new Vector2[0];
-		int[] tris = new int[0];
+		Bounds? box;
 		// Arrays are copied in and out, as Unity does.
-		public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = (Vector3[])value.Clone(); } }
+		public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = (Vector3[])value.Clone(); box = null; } }
 		public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
 		public int[] triangles { get { return (int[])tris.Clone(); } set { tris = (int[])value.Clone(); } }
 		public void RecalculateNormals() { }
@@ -36,10 +37,13 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (verts.Length == 0) return new Bounds();
-				Bounds b = new Bounds(verts[0], Vector3.zero);
-				foreach (Vector3 v in verts) b.Encapsulate(v);
-				return b;
+				if (box == null)
+				{
+					Bounds b = new Bounds(verts.Length == 0 ? Vector3.zero : verts[0], Vector3.zero);
+					foreach (Vector3 v in verts) b.Encapsulate(v);
+					box = b;
+				}
+				return box.Value;
 			}
 		}
 	}
@@ -73,13 +77,16 @@ namespace UnityEngine
 			get
 			{
 				MeshFilter filter = GetComponent<MeshFilter>();
-				Bounds local = filter != null && filter.mesh != null ? filter.mesh.bounds : new Bounds(Vector3.zero, Vector3.one);
-				Bounds b = new Bounds(transform.TransformPoint(local.center), Vector3.zero);
-				Vector3 e = local.extents;
-				for (int i = 0; i < 8; i++)
-					b.Encapsulate(transform.TransformPoint(local.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
-				return b;
+				return WorldBox(transform, filter != null && filter.mesh != null ? filter.mesh.bounds : new Bounds(Vector3.zero, Vector3.one));
 			}
+		}
+		internal static Bounds WorldBox(Transform transform, Bounds local)
+		{
+			Bounds b = new Bounds(transform.TransformPoint(local.center), Vector3.zero);
+			Vector3 e = local.extents;
+			for (int i = 0; i < 8; i++)
+				b.Encapsulate(transform.TransformPoint(local.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
+			return b;
 		}
 		internal override Component Copy()
 		{

@@ -22,9 +22,9 @@ public class PlayTests
 	[Fact]
 	public void BallRollsSteersAndIsFollowedByCameraFloorOverheadAndTrail()
 	{
-		Game.Start("Prototype", "frames 50");
+		Assert.Contains("blocks=80", Game.Start("Prototype", "frames 1"));
+		Game.Run("frames 49");
 		Transform player = Game.Player.transform;
-		Assert.Equal(80, Game.Blocks);
 		Assert.InRange(player.position.z, 90, 120);
 		Game.Run("axis HorizontalT 1", "frames 10", "axis HorizontalT 0", "frames 10");
 		Assert.True(Game.Player.GetComponent<Rigidbody>().velocity.x > 5);
