@@ -79,10 +79,9 @@ namespace UnityEngine
 			if (value) Engine.AwakeTree(this);
 		}
 
-		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(Type type)
+		public T AddComponent<T>() where T : Component
 		{
-			Component c = (Component)Activator.CreateInstance(type, true);
+			T c = (T)Activator.CreateInstance(typeof(T), true);
 			Attach(c);
 			Engine.Awake(c as MonoBehaviour);
 			return c;
@@ -171,7 +170,7 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Vector3 localPos;
 		Quaternion localRot = Quaternion.identity;
@@ -228,9 +227,7 @@ namespace UnityEngine
 			parentTransform = p;
 			p.children.Add(this);
 		}
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
 		public void Rotate(Vector3 eulerAngles) { rotation = rotation * Quaternion.Euler(eulerAngles); }

@@ -22,7 +22,6 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool isTrigger;
 		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		internal virtual Bounds WorldBox() { return new Bounds(transform.position, Vector3.zero); }
@@ -58,7 +57,6 @@ namespace UnityEngine
 		public int triangleIndex { get; internal set; }
 		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public static class Physics

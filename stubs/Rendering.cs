@@ -51,7 +51,6 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh mesh;
-		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
 	}
 
 	public class Renderer : Component
@@ -59,7 +58,6 @@ namespace UnityEngine
 		Material shared = new Material();
 		bool instanced;
 		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
-		public Material sharedMaterial { get { return shared; } set { shared = value; } }
 		// The first read gives this renderer its own copy, as in Unity.
 		public Material material
 		{

@@ -115,6 +115,7 @@ public class PlayTests
 		int broken = 80 - Game.Blocks;
 		Assert.True(broken > 0);
 		Assert.Equal(broken, Game.All<FriendRecollection>().Length);
+		Assert.All(Game.All<FriendRecollection>(), friend => Assert.False(friend.GetComponent<Collider>().enabled));
 		Assert.Contains("blocks=80", Game.Run("frames 20"));
 		Assert.Empty(Game.All<FriendRecollection>());
 	}
