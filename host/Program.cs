@@ -14,7 +14,11 @@ namespace Host
 			Runner runner = new Runner(Console.Out);
 			string line;
 			while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
+			{
 				runner.Execute(line);
+				// The last status line shows the quit, also when a call quit.
+				if (Engine.HasQuit && !line.TrimStart().StartsWith("frames")) Console.WriteLine(Runner.Status());
+			}
 		}
 	}
 }
