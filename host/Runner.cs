@@ -33,8 +33,10 @@ namespace Host
 					Engine.Press(rest);
 					break;
 				case "axis":
-					int space = rest.LastIndexOf(' ');
-					Engine.SetAxis(rest.Substring(0, space), float.Parse(rest.Substring(space + 1), CultureInfo.InvariantCulture));
+					// NAME VALUE [RAW]: a raw value apart from the value is a key axis easing back after release.
+					string[] axis = rest.Split(' ');
+					Engine.SetAxis(axis[0], float.Parse(axis[1], CultureInfo.InvariantCulture),
+						axis.Length > 2 ? float.Parse(axis[2], CultureInfo.InvariantCulture) : (float?)null);
 					break;
 				case "call":
 					string[] parts = rest.Split(' ');

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -38,6 +39,11 @@ namespace UnityEngine
 		}
 		// Acts at the end of the frame; null is ignored.
 		public static void Destroy(Object o) { if (!Dead(o)) Engine.pendingDestroy.Add(o); }
+		// Active scene objects only, as Unity finds them.
+		public static T[] FindObjectsOfType<T>() where T : Component
+		{
+			return Engine.SceneObjects.SelectMany(g => g.components).OfType<T>().Where(c => !c.destroyed).ToArray();
+		}
 		public static void DontDestroyOnLoad(Object o)
 		{
 			GameObject g = o as GameObject ?? (o as Component)?.gameObject;

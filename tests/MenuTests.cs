@@ -26,6 +26,8 @@ public class MenuTests
 		Assert.Equal(rest, Game.Find("HowToPlay").transform.position);
 		Assert.Contains("states=[Main=Start]", Game.Run("axis Next 0", "frames 1", "axis Next -1", "frames 1", "axis Next 0", "button Previous", "frames 1"));
 		Assert.Contains("states=[Main=Quit]", Game.Run("button Previous", "frames 1"));
+		// A released key eases the axis back to zero: still one step.
+		Assert.Contains("states=[Main=Start]", Game.Run("axis Next 1", "frames 1", "axis Next 0.5 0", "frames 2", "axis Next 0", "frames 1"));
 	}
 
 	[Fact]

@@ -45,6 +45,8 @@ public class OtherScriptsTests
 		Assert.NotNull(Game.Find("ResumeButton"));
 		Assert.Contains("timeScale=1 ", Game.Run("call PauseMenuBehavior Button_Resume", "frames 1"));
 		Assert.Null(Game.Find("PauseMenuPanel"));
+		// A restart left unanswered by unpausing is not taken for a later quit.
+		Game.Run("key Escape", "frames 1", "call PauseMenuBehavior Button_Restart", "key Escape", "frames 1");
 		Game.Run("key Escape", "frames 1", "call PauseMenuBehavior Button_QuitToMain", "call PauseMenuBehavior Conformation_Yes");
 		Assert.Contains("level=MainMenu ", Game.Run("frames 101"));
 		Game.Load("NguiPause", "key Escape", "frames 1", "call PauseMenuBehavior Button_Restart", "call PauseMenuBehavior Conformation_Yes");
@@ -102,8 +104,25 @@ public class OtherScriptsTests
 		boss.camInfo = Camera.main.gameObject;
 		Game.Run("frames 1");
 		Assert.True(player.position.z - cube.transform.position.z > 50);
+		// Off every track piece for a frame, while the boss comes and while it attacks.
+		OffTrack(player);
 		Game.Run("frames 100");
 		Assert.True(cube.transform.position.z >= player.position.z);
+		OffTrack(player);
 		Assert.Equal(0, Engine.Errors);
+
+		// The hovering boss starts where it is when the player is off the track.
+		player.position += Vector3.right * 500;
+		BossControllerSM arriving = Scenes.Make("BossSM2").AddComponent<BossControllerSM>();
+		Game.Run("frames 102");
+		Assert.Equal(player.position + Vector3.up * 15, arriving.transform.position);
+		Assert.Equal(0, Engine.Errors);
+	}
+
+	static void OffTrack(Transform player)
+	{
+		player.position += Vector3.right * 500;
+		Game.Run("frames 1");
+		player.position -= Vector3.right * 500;
 	}
 }

@@ -49,7 +49,18 @@ public class PlayTests
 	[Fact]
 	public void TrackIsLaidAheadAndDestroyedBehindAndD2FollowsAt2500Points()
 	{
-		Game.Start("Prototype", "frames 200");
+		// The warm-up floor runs straight along z: its tessellated UVs go 0..1 across and along it.
+		Game.Start("Prototype", "frames 1");
+		Mesh floor = Game.Find("TrackPiece: 0").GetComponent<MeshFilter>().mesh;
+		Vector3[] corners = floor.vertices;
+		Vector2[] uvs = floor.uv;
+		Assert.Equal(corners.Length, uvs.Length);
+		for (int i = 0; i < corners.Length; i++)
+		{
+			Assert.Equal((corners[i].x - floor.bounds.min.x) / floor.bounds.size.x, uvs[i].x, 4);
+			Assert.Equal((corners[i].z - floor.bounds.min.z) / floor.bounds.size.z, uvs[i].y, 4);
+		}
+		Game.Run("frames 199");
 		float z = Game.Player.transform.position.z;
 		Assert.True(GameObject.FindGameObjectsWithTag("Floor").Max(g => g.GetComponent<Renderer>().bounds.max.z) > z + 1500);
 		foreach (string piece in new[] { "TrackPiece:", "TrackPieceBackup:", "TrackLeftWall", "TrackRightWallInverse", "TrackLight", "BlockPickup(Clone)", "Coin(Clone)" })
@@ -57,7 +68,12 @@ public class PlayTests
 		Assert.True(Game.Tagged("Obstacle") > Game.Named("Track") / 2);
 		Assert.Equal(0, Game.Named("TrackPiece: 0"));
 		foreach (TrackDestructor d in Game.All<TrackDestructor>())
-			Assert.True(z - ((Vector3)Game.Field(d, "trackStartPosition")).z <= 155);
+		{
+			Vector3 start = (Vector3)Game.Field(d, "trackStartPosition");
+			Assert.True(z - start.z <= 155);
+			// What is placed on a segment counts from that segment's start (floor meshes sit at the origin).
+			Assert.True(d.GetComponent<MeshFilter>() != null || start.z <= d.transform.position.z, d.name);
+		}
 		Assert.Equal(0, Game.Named("Barrier"));
 
 		Game.Player.GetComponent<DisplayScore>().AddScore(2500);

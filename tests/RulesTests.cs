@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -52,10 +53,22 @@ public class RulesTests
 	}
 
 	[Fact]
+	public void RoundingGoesToTheNearestMultipleOnEitherSide()
+	{
+		Assert.Equal(5f, BlockCollision.RoundToFloatMultiple(7, 5));
+		Assert.Equal(-5f, BlockCollision.RoundToFloatMultiple(-7, 5));
+		Assert.Equal(-10f, BlockCollision.RoundToFloatMultiple(-8, 5));
+	}
+
+	[Fact]
 	public void TrackFilesAreReadIntoSetsOfObstaclesAndCollectables()
 	{
 		TrackReader reader = new TrackReader();
-		reader.LoadTracks();
+		// The files write a dot for the decimal point, whatever the machine's culture.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { reader.LoadTracks(); }
+		finally { CultureInfo.CurrentCulture = culture; }
 		Assert.Equal(new[] { "D1", "D2" }, reader.Tracks.Keys.OrderBy(k => k));
 		TrackInfo gentle = reader.Tracks["D1"].Cast<TrackInfo>().Single(t => t.name == "Gentle");
 		Assert.Equal(new Vector3(24, 1, 100), gentle.scale);
@@ -72,6 +85,18 @@ public class RulesTests
 				Assert.All(track.collectableList.Cast<Collectable>(), c => Assert.Contains(c.name, Scenes.CollectableNames));
 			}
 		Assert.True(reader.Tracks["D2"].Cast<TrackInfo>().Min(t => t.obstacleList.Count) > reader.Tracks["D1"].Cast<TrackInfo>().Max(t => t.obstacleList.Count));
+	}
+
+	[Fact]
+	public void TrackOrientationsRightIsAtRightAnglesToForward()
+	{
+		Game.Start("Prototype", "frames 20");
+		foreach (TrackPieceInfo piece in Game.All<TrackPieceInfo>().Where(p => p.GetComponent<Trail>() != null))
+		{
+			TrackOrientation o = piece.GetOrientation(0.25f * piece.p0 + 0.5f * piece.p1 + 0.25f * piece.p2);
+			Assert.True(Vector3.Cross(Vector3.up, o.forward) == o.right, o.forward + " " + o.right);
+		}
+		Assert.Equal(0, Engine.Errors);
 	}
 
 	static ObstacleInfo Box(float x, float z, float width)

@@ -14,8 +14,8 @@ public class BlockCollision : MonoBehaviour {
 	private bool trailCreated = false;
 	private static float trailHeight;
 	/// <summary>
-	/// Static, so all blocks share one timer and the break sound in Break is throttled across every
-	/// block.
+	/// Static, so all blocks share the time of the last break sound and the sound in Break is
+	/// throttled across every block.
 	/// </summary>
 	private static float timer;
 
@@ -59,17 +59,16 @@ public class BlockCollision : MonoBehaviour {
 			if(value > -roundNumber / 2)
 				return relative;
 
-			while(value < roundNumber)
+			while(value < -roundNumber)
 			{
 				value += roundNumber;
 				factor++;
 			}
-			factor--;
 
 			if(value > -roundNumber / 2)
 				return -roundNumber * factor + relative;
 			else
-				return -roundNumber * (factor - 1) + relative;
+				return -roundNumber * (factor + 1) + relative;
 		}
 	}
 
@@ -79,12 +78,10 @@ public class BlockCollision : MonoBehaviour {
 			if(delayedBreak)
 		{
 			if(timeRemaining > 0.0f)
-				timeRemaining -= Time.fixedDeltaTime;
+				timeRemaining -= Time.unscaledDeltaTime;
 			else
 				Break();
 		}
-
-		timer += Time.deltaTime;
 	}
 
 	void OnTriggerEnter (Collider collision) {
@@ -137,7 +134,7 @@ public class BlockCollision : MonoBehaviour {
 		}
 		
 		// only make the breaking sound once every so often
-		if(timer >= 0.95f)
+		if(Time.time - timer >= 0.95f)
 		{
 			// The sound plays from its own object because this block is destroyed at the end of
 			// Break.
@@ -151,7 +148,7 @@ public class BlockCollision : MonoBehaviour {
 			DeathTimer deathTimer = breakObj.AddComponent<DeathTimer>();
 			deathTimer.timeRemaining = 1;
 			
-			timer = 0.0f;
+			timer = Time.time;
 
 			breakObj.transform.position = transform.position;
 		}

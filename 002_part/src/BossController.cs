@@ -84,8 +84,10 @@ public class BossController : MonoBehaviour {
 		//addforce value is arbitrary
 		CubeRB.AddForce(CubeRB.velocity.normalized * (Time.deltaTime * 35.0f));
 
-		// Throws when the player is off every track piece, since the result is used unchecked.
+		// Off every track piece (mid-jump, say) there is no direction to keep to this frame.
 		TrackOrientation trackdir = GetTrackDirection();
+		if (trackdir == null)
+			return;
 
 		trackdir.forward.Normalize();
 
@@ -133,6 +135,8 @@ public class BossController : MonoBehaviour {
 		//reset boss to center in lane
 		//set boss to player velocity
 		TrackOrientation trackdir = GetTrackDirection();
+		if (trackdir == null)
+			return;
 		
 		trackdir.forward.Normalize();
 		CubeRB.velocity = Vector3.Scale(CubeRB.velocity, trackdir.forward);

@@ -57,6 +57,9 @@ public class BossControllerSM : StateMachineBase
 		for (int i = 0; i < 15; ++i)
 		{
 			TrackOrientation to = GetTrackDirection(StartPosition);
+			// Off the track there is nothing to crawl along: the boss starts where it is.
+			if (to == null)
+				break;
 			StartPosition = to.center - (to.forward * 5.0f);
 		}
 

@@ -70,6 +70,15 @@ public class CoinCollectable : StateMachineBase {
 		yield return null;
 	}
 
+	/// <summary>
+	/// A coin destroyed in flight, by a level load say, never leaves Collecting, so it is counted
+	/// off here.
+	/// </summary>
+	void OnDestroy(){
+		if (Equals(currentState, CoinStates.Collecting))
+			coinsBeingCollected--;
+	}
+
 	IEnumerator Attach_EnterState(){
 		player.GetComponent<Voxelize>().AddBlock();
 		Destroy(gameObject);

@@ -154,7 +154,7 @@ public class Confirmation : StateMachineBase
 
 	private void Yes_Update ()
 	{
-		delayedStart-=Time.fixedDeltaTime;
+		delayedStart-=Time.unscaledDeltaTime;
 		if(delayedStart>0f)
 		{
 			return;
@@ -174,7 +174,7 @@ public class Confirmation : StateMachineBase
 		if (Input.GetButtonDown ("Cancel")) {
 			OnNo.Invoke();
 		}
-		// tflag allows one switch per push of the axis. It is cleared only once the raw axis
+		// tflag allows one switch per push of the axis. It is cleared only once the axis
 		// returns to 0.
 		if (Input.GetAxis ("Next") > 0 && !tflag) {
 			currentState = ConfirmStates.No;
@@ -182,7 +182,7 @@ public class Confirmation : StateMachineBase
 		} else if (Input.GetAxis ("Next") < 0 && !tflag) {
 			currentState = ConfirmStates.No;
 			tflag = true;
-		} else if (Input.GetAxisRaw ("Next") == 0) {
+		} else if (Input.GetAxis ("Next") == 0) {
 			tflag = false;
 		}
 	}
@@ -214,7 +214,7 @@ public class Confirmation : StateMachineBase
 
 	private void No_Update ()
 	{
-		delayedStart-=Time.fixedDeltaTime;
+		delayedStart-=Time.unscaledDeltaTime;
 		if(delayedStart>0f)
 		{
 			return;
@@ -238,7 +238,7 @@ public class Confirmation : StateMachineBase
 		} else if (Input.GetAxis ("Next") < 0 && !tflag) {
 			currentState = ConfirmStates.Yes;
 			tflag = true;
-		} else if (Input.GetAxisRaw ("Next") == 0) {
+		} else if (Input.GetAxis ("Next") == 0) {
 			tflag = false;
 		}
 	}

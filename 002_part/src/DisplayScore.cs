@@ -35,8 +35,6 @@ public class DisplayScore : MonoBehaviour {
     }
     void UpdateScore()
     {
-        string scoreStr = "Score: " + (int)scoreValue + "\nHighScore: " + (int)highScore;
-        scoreText.text = scoreStr;
         if (scoreValue > highScore)
         {
             // highScore is static and is never reset in this class, so this fires only for the
@@ -47,6 +45,8 @@ public class DisplayScore : MonoBehaviour {
             TrackGenerator.showHighScoreLine = true;
             hPosition = transform.position;
         }
+        string scoreStr = "Score: " + (int)scoreValue + "\nHighScore: " + (int)highScore;
+        scoreText.text = scoreStr;
     }
 	// Update is called once per frame
 	void Update () {

@@ -41,10 +41,10 @@ public class GamePlayMusic : MonoBehaviour {
             {
                 Destroy(go);
             }
-            go = GameObject.Find("MainMenuMusic");
-            if (go != null)
+            // Find may return this object itself, so every menu music copy is looked at.
+            foreach (GamePlayMusic other in FindObjectsOfType<GamePlayMusic>())
             {
-                if (go != gameObject)
+                if (other.gameObject != gameObject && other.name == "MainMenuMusic")
                 {
                     Destroy(gameObject);
                     return;

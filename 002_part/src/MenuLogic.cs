@@ -52,7 +52,7 @@ public class MenuLogic : StateMachineBase
     IEnumerator startIE;
     /// <summary>
     /// Latches one stick or axis push so that holding it moves one step. It is cleared only when
-    /// the raw axis reads exactly zero, and it is shared by every menu state.
+    /// the axis reads exactly zero again, and it is shared by every menu state.
     /// </summary>
     bool tflag = false;
     IEnumerator htpIE;
@@ -258,7 +258,7 @@ public class MenuLogic : StateMachineBase
             currentState = ButtonStates.Quit;
             tflag = true;
         }
-        else if (Input.GetAxisRaw("Next") == 0)
+        else if (Input.GetAxis("Next") == 0)
         {
             tflag = false;
         }
@@ -308,7 +308,7 @@ public class MenuLogic : StateMachineBase
             currentState = ButtonStates.Start;
             tflag = true;
         }
-        else if (Input.GetAxisRaw("Next") == 0)
+        else if (Input.GetAxis("Next") == 0)
         {
             tflag = false;
         }
@@ -360,7 +360,7 @@ public class MenuLogic : StateMachineBase
             currentState = ButtonStates.HowToPlay;
             tflag = true;
         }
-        else if (Input.GetAxisRaw("Next") == 0)
+        else if (Input.GetAxis("Next") == 0)
         {
             tflag = false;
         }
@@ -452,7 +452,7 @@ public class MenuLogic : StateMachineBase
             currentState = ButtonStates.Options;
             tflag = true;
         }
-        else if (Input.GetAxisRaw("Next") == 0)
+        else if (Input.GetAxis("Next") == 0)
         {
             tflag = false;
         }
@@ -500,6 +500,7 @@ public class MenuLogic : StateMachineBase
             Transform t = go.transform;
             optionsOriginalPositions.Add(t.position);
         }
+        optionsButtons[(int)OptionsSubStates.AudioToggle].GetComponent<TextMesh>().text = audio ? "Audio: On" : "Audio: Off";
         GoToSlide(OptionsScreen);
         // The options screen always opens with the audio toggle selected.
         currentState = OptionsSubStates.AudioToggle;
@@ -559,7 +560,7 @@ public class MenuLogic : StateMachineBase
             currentState = OptionsSubStates.AudioToggle;
             tflag = true;
         }
-        else if (Input.GetAxisRaw("Next") == 0)
+        else if (Input.GetAxis("Next") == 0)
         {
             tflag = false;
         }
@@ -630,7 +631,7 @@ public class MenuLogic : StateMachineBase
             currentState = OptionsSubStates.Credits;
             tflag = true;
         }
-        else if (Input.GetAxisRaw("Next") == 0)
+        else if (Input.GetAxis("Next") == 0)
         {
             tflag = false;
         }
@@ -700,7 +701,7 @@ public class MenuLogic : StateMachineBase
             currentState = OptionsSubStates.Return;
             tflag = true;
         }
-        else if (Input.GetAxisRaw("Next") == 0)
+        else if (Input.GetAxis("Next") == 0)
         {
             tflag = false;
         }

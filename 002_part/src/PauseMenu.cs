@@ -41,7 +41,7 @@ public class PauseMenu : StateMachineBase
 	IEnumerator cameraLook;
 	bool delayFlag;
 	/// <summary>
-	/// Latch so a held axis moves the cursor only one step; cleared when the raw axis returns to
+	/// Latch so a held axis moves the cursor only one step; cleared when the axis is back at
 	/// zero.
 	/// </summary>
 	bool tflag;
@@ -226,12 +226,12 @@ public class PauseMenu : StateMachineBase
 		GameObject cd = (GameObject)Instantiate(resumeCountDown, transform.position, transform.rotation);
 		TextMesh text = cd.GetComponent<TextMesh>();
 		text.text = "Ready?!";
-		// Counted down with fixedDeltaTime per frame rather than WaitForSeconds, which would not
+		// Counted down with unscaledDeltaTime per frame rather than WaitForSeconds, which would not
 		// advance while timeScale is 0.
 		float time = 1.0f;
 		while (time > 0.0f)
 		{
-			time -= Time.fixedDeltaTime;
+			time -= Time.unscaledDeltaTime;
 			yield return null;
 		}
 
@@ -239,7 +239,7 @@ public class PauseMenu : StateMachineBase
 		time = 0.25f;
 		while (time > 0.0f)
 		{
-			time -= Time.fixedDeltaTime;
+			time -= Time.unscaledDeltaTime;
 			yield return null;
 		}
 
@@ -247,7 +247,7 @@ public class PauseMenu : StateMachineBase
 		time = 0.25f;
 		while (time > 0.0f)
 		{
-			time -= Time.fixedDeltaTime;
+			time -= Time.unscaledDeltaTime;
 			yield return null;
 		}
 
@@ -255,7 +255,7 @@ public class PauseMenu : StateMachineBase
 		time = 0.25f;
 		while (time > 0.0f)
 		{
-			time -= Time.fixedDeltaTime;
+			time -= Time.unscaledDeltaTime;
 			yield return null;
 		}
 
@@ -263,7 +263,7 @@ public class PauseMenu : StateMachineBase
 		time = 0.25f;
 		while (time > 0.0f)
 		{
-			time -= Time.fixedDeltaTime;
+			time -= Time.unscaledDeltaTime;
 			yield return null;
 		}
 
@@ -274,7 +274,7 @@ public class PauseMenu : StateMachineBase
 			time = 0.05f;
 			while (time > 0.0f)
 			{
-				time -= Time.fixedDeltaTime;
+				time -= Time.unscaledDeltaTime;
 				yield return null;
 			}
 			if (i < 15)
@@ -328,7 +328,7 @@ public class PauseMenu : StateMachineBase
 	{
 		// Only Resume_Update counts down the open delay, so the menu must open in the Resume
 		// state.
-		delayedStart -= Time.fixedDeltaTime;
+		delayedStart -= Time.unscaledDeltaTime;
 		if (delayedStart > 0.0f)
 		{
 			return;
@@ -353,6 +353,8 @@ public class PauseMenu : StateMachineBase
 				AudioListener.volume = 1.0f;
 			}
 			StartCoroutine(ResumeGameCountDown());
+			// The countdown runs on; the menu takes no more input.
+			enabled = false;
 		}
 
 		// Stick input: one step per tilt, with tflag blocking repeats until the axis is released.
@@ -366,7 +368,7 @@ public class PauseMenu : StateMachineBase
 			currentState = PauseStates.Quit;
 			tflag = true;
 		}
-		else if (Input.GetAxisRaw ("Next") == 0)
+		else if (Input.GetAxis ("Next") == 0)
 		{
 			tflag = false;		
 		}
@@ -505,7 +507,7 @@ public class PauseMenu : StateMachineBase
 			tflag = true;
 		}
 
-		else if (Input.GetAxisRaw ("Next") == 0)
+		else if (Input.GetAxis ("Next") == 0)
 		{
 			tflag = false;		
 		}
@@ -627,7 +629,7 @@ public class PauseMenu : StateMachineBase
 			currentState = PauseStates.Resume;
 			tflag = true;
 		}
-		else if (Input.GetAxisRaw ("Next") == 0)
+		else if (Input.GetAxis ("Next") == 0)
 		{
 			tflag = false;		
 		}

@@ -54,7 +54,7 @@ public class PauseMenuBehavior : MonoBehaviour {
 		paused = togglePause();
 	}
 	/// <summary>
-	/// restart tells Conformation_Yes which action is being confirmed; quit leaves it false.
+	/// restart tells Conformation_Yes which action is being confirmed; quit clears it.
 	/// </summary>
 	public void Button_Restart()
 	{
@@ -65,6 +65,7 @@ public class PauseMenuBehavior : MonoBehaviour {
 	}
 	public void Button_QuitToMain()
 	{
+		restart = false;
 		PauseMenuButtons.SetActive(false);
 		ConformationButtons.SetActive(true);
 		UICamera.selectedObject = YesConformation;

@@ -18,7 +18,7 @@ public class Splash_FentetorPeripheral : MonoBehaviour {
 	void Update () {
 	
 		// Space or the Select button skips the fade.
-		if(Input.GetKeyDown(KeyCode.Space) || Input.GetButton("Select"))
+		if(Input.GetKeyDown(KeyCode.Space) || Input.GetButtonDown("Select"))
 			Application.LoadLevel(LEVEL);
 	
 	}

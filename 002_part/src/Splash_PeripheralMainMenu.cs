@@ -15,7 +15,7 @@ public class Splash_PeripheralMainMenu : MonoBehaviour {
 	void Update () {
 	
 		// Space or the Select button skips straight to the menu.
-		if(Input.GetKeyDown(KeyCode.Space) || Input.GetButton("Select"))
+		if(Input.GetKeyDown(KeyCode.Space) || Input.GetButtonDown("Select"))
 			Application.LoadLevel(LEVEL);
 	
 	}

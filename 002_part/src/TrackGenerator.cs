@@ -227,6 +227,10 @@ public class TrackGenerator : MonoBehaviour
 	private IEnumerator PlaceObjects (Vector3 p0, Vector3 p1, Vector3 p2) {
 		
 		TrackInfo track =  ti;
+		// Update generates the next segment between the yields below, so this segment's width and
+		// start are kept here.
+		float width = TrackWidth;
+		Vector3 start = transform.position;
 		
 		// Time.time counts seconds since startup, so after the first 0.02 s every obstacle yields
 		// a frame and placement spreads over several frames.
@@ -249,7 +253,7 @@ public class TrackGenerator : MonoBehaviour
 			newPos.y = o.pos.y;
 			// o.pos.x is a 0..1 fraction across the track; subtracting 0.5 centres it. For
 			// example, x = 0.75 at width 20 gives 5 units to the right of the centre line.
-			newPos += GetRightVector(o.pos.z,p0,p1,p2,stepSize) * (o.pos.x - 0.5f) * TrackWidth;
+			newPos += GetRightVector(o.pos.z,p0,p1,p2,stepSize) * (o.pos.x - 0.5f) * width;
 			go.transform.position = newPos;
 			
 			Vector3 forward = GetForwardVector(o.pos.z,p0,p1,p2,stepSize);
@@ -258,7 +262,7 @@ public class TrackGenerator : MonoBehaviour
 			go.transform.rotation = Quaternion.AngleAxis(-5f, Vector3.right)*go.transform.rotation;
 			
 			go.AddComponent<TrackDestructor>().SetDestructionDistance(TrackDestructionDistance);
-			go.GetComponent<TrackDestructor>().SetTrackStartPosition(transform.position);
+			go.GetComponent<TrackDestructor>().SetTrackStartPosition(start);
 			
 			if (Time.time >= timeRemaining) {
 				yield return null;
@@ -277,7 +281,7 @@ public class TrackGenerator : MonoBehaviour
 			
 			Vector3 newPos = GetPosAtT(o.pos.z,p0,p1,p2);
 			newPos.y = o.pos.y;
-			newPos += GetRightVector(o.pos.z,p0,p1,p2,stepSize) * (o.pos.x - 0.5f) * TrackWidth;
+			newPos += GetRightVector(o.pos.z,p0,p1,p2,stepSize) * (o.pos.x - 0.5f) * width;
 			go.transform.position = newPos;
 			
 			Vector3 forward = GetForwardVector(o.pos.z,p0,p1,p2,stepSize);
@@ -285,7 +289,7 @@ public class TrackGenerator : MonoBehaviour
 			go.transform.rotation *= o.rot;
 			
 			go.AddComponent<TrackDestructor>().SetDestructionDistance(TrackDestructionDistance);
-			go.GetComponent<TrackDestructor>().SetTrackStartPosition(transform.position);
+			go.GetComponent<TrackDestructor>().SetTrackStartPosition(start);
 		}
 		
 		yield return null;
@@ -340,9 +344,14 @@ public class TrackGenerator : MonoBehaviour
 		trackMesh.triangles = triangles;
 		if (tessellate) {
 			// Tessellation rewrites the vertex array eightfold, so the old triangle indices no
-			// longer fit and moarTris must be assigned right after. The width and length arguments
-			// are not read.
+			// longer fit and moarTris must be assigned right after. The UVs are split the same way,
+			// as the corners of a flat mesh. The width and length arguments are not read.
+			Mesh uvMesh = new Mesh ();
+			uvMesh.vertices = System.Array.ConvertAll (uvs, uv => (Vector3)uv);
+			uvMesh.triangles = triangles;
+			TessellateMesh (1, 0, ref uvMesh);
 			TessellateMesh (1, 0, ref trackMesh);
+			trackMesh.uv = System.Array.ConvertAll (uvMesh.vertices, v => (Vector2)v);
 			trackMesh.triangles = moarTris;
 		}
 
@@ -514,8 +523,8 @@ public class TrackGenerator : MonoBehaviour
 		GameObject go = (GameObject)Object.Instantiate (highScore);
 		go.transform.position = track.position;
 		go.transform.position += Vector3.up * 2f;
-		// LookAt takes a world point, so the direction vector is used here as a position.
-		go.transform.LookAt (track.forward);
+		// LookAt takes a world point, so the direction is added to the marker's position.
+		go.transform.LookAt (go.transform.position + track.forward);
 		go.transform.Rotate (new Vector3 (0, 180, 0));
 		Vector3 scale;
 		scale.x = track.width;

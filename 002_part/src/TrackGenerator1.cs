@@ -270,7 +270,7 @@ public class TrackGenerator1 : MonoBehaviour {
 		GameObject a = Instantiate(highScore) as GameObject;
 		a.transform.position = track.position;
 		a.transform.position += Vector3.up*2;
-		a.transform.LookAt(track.forward);
+		a.transform.LookAt(a.transform.position + track.forward);
 		a.transform.Rotate(new Vector3(0,180,0));
 		Vector3 newSize;
 		newSize.x = track.width;

@@ -70,7 +70,7 @@ public class TrackPieceInfo : MonoBehaviour {
 				a.forward.Normalize();
 				a.center = Vector3.Lerp (triangle[2],triangle[0],0.5f);
 			}
-			a.right = new Vector3(a.forward.z,0,a.forward.x);
+			a.right = new Vector3(a.forward.z,0,-a.forward.x);
 			return a;
 		}else{
 			Debug.LogError("Raycast missed");

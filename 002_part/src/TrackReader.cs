@@ -3,6 +3,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 public class Obstacle
 {
@@ -50,7 +51,7 @@ public class TrackReader
 					continue;
 				}
 				
-				StreamReader reader = new StreamReader (s);
+				using StreamReader reader = new StreamReader (s);
 				if (reader == null) {
 					Debug.LogError ("Could not open track file to read");
 					return;
@@ -110,10 +111,11 @@ public class TrackReader
 		string line = reader.ReadLine ();
 		string[] parts = line.Split (new char[] {'('});
 		// Takes the text after the first '(' and drops its last character. For example, "(1.5, 2,
-		// 3)" gives "1.5, 2, 3". Decimal.Parse follows the current culture's decimal separator.
+		// 3)" gives "1.5, 2, 3". The numbers are read with a dot as the decimal separator, whatever
+		// the machine's culture.
 		string vec3 = parts [1].Remove (parts [1].Length - 1);
 		string[] coordinate = vec3.Split (new char[] {','});
-		return new Vector3 () {x = (float)System.Decimal.Parse (coordinate [0]), y = (float)System.Decimal.Parse (coordinate [1]), z = (float)System.Decimal.Parse (coordinate [2])};
+		return new Vector3 () {x = (float)System.Decimal.Parse (coordinate [0], CultureInfo.InvariantCulture), y = (float)System.Decimal.Parse (coordinate [1], CultureInfo.InvariantCulture), z = (float)System.Decimal.Parse (coordinate [2], CultureInfo.InvariantCulture)};
 	}
 	
 	private Vector4 ReadVec4 (StreamReader reader)
@@ -122,7 +124,7 @@ public class TrackReader
 		string[] parts = line.Split (new char[] {'('});
 		string vec4 = parts [1].Remove (parts [1].Length - 1);
 		string[] coordinate = vec4.Split (new char[] {','});
-		Vector4 v = new Vector4 () {x = (float)System.Decimal.Parse (coordinate [0]), y = (float)System.Decimal.Parse (coordinate [1]), z = (float)System.Decimal.Parse (coordinate [2]), w = (float)System.Decimal.Parse (coordinate [3])};
+		Vector4 v = new Vector4 () {x = (float)System.Decimal.Parse (coordinate [0], CultureInfo.InvariantCulture), y = (float)System.Decimal.Parse (coordinate [1], CultureInfo.InvariantCulture), z = (float)System.Decimal.Parse (coordinate [2], CultureInfo.InvariantCulture), w = (float)System.Decimal.Parse (coordinate [3], CultureInfo.InvariantCulture)};
 		return v;
 	}
 } 
