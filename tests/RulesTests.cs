@@ -5,7 +5,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-// The rules the jobs rest on, through the game's own classes.
+// The rules that play rests on, through the game's own classes.
 public class RulesTests
 {
 	static Voxelize Ball()

@@ -37,14 +37,11 @@ public class BossController : MonoBehaviour {
 		foreach(GameObject piece in tracks)
 		{
 			// Every Floor-tagged object must have TrackPieceInfo.
-			TrackPieceInfo temp = piece.GetComponent<TrackPieceInfo>();
+			TrackPieceInfo pieceInfo = piece.GetComponent<TrackPieceInfo>();
 
-			if(temp.PositionOnTrack(player.transform.position))
+			if(pieceInfo.PositionOnTrack(player.transform.position))
 			{
-				TrackOrientation trackDir;
-				trackDir = temp.GetOrientation(player.transform.position);
-
-				return trackDir;
+				return pieceInfo.GetOrientation(player.transform.position);
 			}
 		}
 		

@@ -32,14 +32,11 @@ public class BossControllerSM : StateMachineBase
 		//check each piece for its the one the player is on
 		foreach(GameObject piece in tracks)
 		{
-			TrackPieceInfo temp = piece.GetComponent<TrackPieceInfo>();
+			TrackPieceInfo pieceInfo = piece.GetComponent<TrackPieceInfo>();
 			
-			if(temp.PositionOnTrack(Position))
+			if(pieceInfo.PositionOnTrack(Position))
 			{
-				TrackOrientation trackDir;
-				trackDir = temp.GetOrientation(Position);
-				
-				return trackDir;
+				return pieceInfo.GetOrientation(Position);
 			}
 		}
 		
@@ -56,11 +53,11 @@ public class BossControllerSM : StateMachineBase
 		// for precision finding let's wall crawl as much as we need, to get the exact place for placing the boss
 		for (int i = 0; i < 15; ++i)
 		{
-			TrackOrientation to = GetTrackDirection(StartPosition);
+			TrackOrientation orientation = GetTrackDirection(StartPosition);
 			// Off the track there is nothing to crawl along: the boss starts where it is.
-			if (to == null)
+			if (orientation == null)
 				break;
-			StartPosition = to.center - (to.forward * 5.0f);
+			StartPosition = orientation.center - (orientation.forward * 5.0f);
 		}
 
 		transform.position = StartPosition;

@@ -150,8 +150,8 @@ public class MenuLogic : StateMachineBase
     /// </summary>
     void PositionCursor(Transform button, ButtonStates state)
     {
-        BoxCollider mesh = button.GetComponent<BoxCollider>();
-        float width = mesh.size.x * button.lossyScale.x;
+        BoxCollider box = button.GetComponent<BoxCollider>();
+        float width = box.size.x * button.lossyScale.x;
         Transform t = buttons[(int)state].transform;
         Vector3 startPos = originalPositions[(int)state] - t.right * width / 2;
         // Stops the previous cursor glide so two routines never pull the cursor toward different
@@ -166,8 +166,8 @@ public class MenuLogic : StateMachineBase
 
     void PositionCursor(Transform button, OptionsSubStates state)
     {
-        BoxCollider mesh = button.GetComponent<BoxCollider>();
-        float width = mesh.size.x * button.lossyScale.x;
+        BoxCollider box = button.GetComponent<BoxCollider>();
+        float width = box.size.x * button.lossyScale.x;
         Transform t = optionsButtons[(int)state].transform;
         Vector3 startPos = optionsOriginalPositions[(int)state] - t.right * width / 2;
         // cursorIE is shared with the main menu cursor. Stopping it here also stops any glide of

@@ -102,10 +102,8 @@ public class TrackGenerator : MonoBehaviour
 		Vector2[] trackLeftWallUvsFull = new Vector2[SmoothCount * 2 * 3];
 		Vector2[] trackRightWallUvsFull = new Vector2[SmoothCount * 2 * 3];
 		float t = 0f;
-		float tIncrease = 1f / (float)SmoothCount;
+		float tIncrease = 1f / SmoothCount;
 		Vector3 lastPosition = p0;
-		// timeRemaining is never read in this method.
-		float timeRemaining = 0.022222223f;
 		for (int i = 0; i < SmoothCount; i++) {
 			t += tIncrease;
 			//position = (1-t)^2 * p0 + 2t(1-t) * p1 + t^2 * p2
@@ -182,7 +180,7 @@ public class TrackGenerator : MonoBehaviour
 			track.width = TrackWidth;
 			// Each sub-piece gets an equal share of the segment length. lightFlag adds these
 			// shares, so the light check fires after about 100 units of track.
-			track.depth = TrackLength / (float)SmoothCount;
+			track.depth = TrackLength / SmoothCount;
 			track.destructionDistance = TrackDestructionDistance;
 			if (ShouldGenerateObstacle () && generateObstacles) {
 			}

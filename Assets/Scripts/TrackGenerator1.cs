@@ -56,7 +56,7 @@ public class TrackGenerator1 : MonoBehaviour {
 		Vector2[] wallUVs0 = new Vector2[SmoothCount*(2*3)];
 		Vector2[] wallUVs1 = new Vector2[SmoothCount*(2*3)];
 		float approxSplineParameter = 0.0f;
-		float deltaSplineParameter = 1.0f/(float)SmoothCount;
+		float deltaSplineParameter = 1.0f/SmoothCount;
 		Vector3 lastFramePosition = p0;
 		for (int i=0; i<SmoothCount; i++){
 			approxSplineParameter += deltaSplineParameter;
@@ -267,18 +267,18 @@ public class TrackGenerator1 : MonoBehaviour {
 		if (highScoreDisplayed){
 			return;
 		}
-		GameObject a = Instantiate(highScore) as GameObject;
-		a.transform.position = track.position;
-		a.transform.position += Vector3.up*2;
-		a.transform.LookAt(a.transform.position + track.forward);
-		a.transform.Rotate(new Vector3(0,180,0));
+		GameObject marker = Instantiate(highScore) as GameObject;
+		marker.transform.position = track.position;
+		marker.transform.position += Vector3.up*2;
+		marker.transform.LookAt(marker.transform.position + track.forward);
+		marker.transform.Rotate(new Vector3(0,180,0));
 		Vector3 newSize;
 		newSize.x = track.width;
 		newSize.y = 3;
 		newSize.z = 1;
-		a.GetComponent<BoxCollider>().size = newSize;
+		marker.GetComponent<BoxCollider>().size = newSize;
 		// The font scales with width: width 10 gives font size 200.
-		a.GetComponent<TextMesh>().fontSize = (int)(track.width * 20);
+		marker.GetComponent<TextMesh>().fontSize = (int)(track.width * 20);
 		highScoreDisplayed = true;
 	}
 }

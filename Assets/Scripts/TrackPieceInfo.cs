@@ -26,16 +26,16 @@ public class TrackPieceInfo : MonoBehaviour {
 	/// zero vectors are returned.
 	/// </summary>
 	public TrackOrientation GetOrientation(Vector3 position){
-		TrackOrientation a = new TrackOrientation();
+		TrackOrientation orientation = new TrackOrientation();
 		RaycastHit hit = new RaycastHit ();
 		position.y = 10;
 		if (Physics.Raycast(position, -Vector3.up, out hit, Mathf.Infinity, LayerMask.GetMask(new string[] {"Floor"}))){
-			MeshCollider m = hit.collider as MeshCollider;
-			if (m == null || m.sharedMesh == null){
+			MeshCollider meshCollider = hit.collider as MeshCollider;
+			if (meshCollider == null || meshCollider.sharedMesh == null){
 				Debug.LogError("Mesh null");
-				return a;
+				return orientation;
 			}
-			Mesh mesh = m.sharedMesh;
+			Mesh mesh = meshCollider.sharedMesh;
 			Vector3[] vertices = mesh.vertices;
 			int[] triangles = mesh.triangles;
 			// Relies on the floor's unshared, consecutive vertex layout, so the first index gives
@@ -49,33 +49,33 @@ public class TrackPieceInfo : MonoBehaviour {
 			// Takes the shortest triangle edge as forward, which assumes segments are deeper than
 			// they are wide. Forward is flipped to agree with p0→p2.
 			if (d3 <= d1 && d3 <= d2){
-				a.forward = triangle[1]-triangle[2];
-				if (Vector3.Dot(a.forward,direction) < 0){
-					a.forward *= -1;
+				orientation.forward = triangle[1]-triangle[2];
+				if (Vector3.Dot(orientation.forward,direction) < 0){
+					orientation.forward *= -1;
 				}
-				a.forward.Normalize();
-				a.center = Vector3.Lerp (triangle[1],triangle[0],0.5f);
+				orientation.forward.Normalize();
+				orientation.center = Vector3.Lerp (triangle[1],triangle[0],0.5f);
 			}else if (d2 <= d1 && d2 <= d3){
-				a.forward = triangle[0]-triangle[2];
-				if (Vector3.Dot(a.forward,direction) < 0){
-					a.forward *= -1;
+				orientation.forward = triangle[0]-triangle[2];
+				if (Vector3.Dot(orientation.forward,direction) < 0){
+					orientation.forward *= -1;
 				}				
-				a.forward.Normalize();
-				a.center = Vector3.Lerp (triangle[1],triangle[0],0.5f);
+				orientation.forward.Normalize();
+				orientation.center = Vector3.Lerp (triangle[1],triangle[0],0.5f);
 			}else{
-				a.forward = triangle[1]-triangle[0];
-				if (Vector3.Dot(a.forward,direction) < 0){
-					a.forward *= -1;
+				orientation.forward = triangle[1]-triangle[0];
+				if (Vector3.Dot(orientation.forward,direction) < 0){
+					orientation.forward *= -1;
 				}
-				a.forward.Normalize();
-				a.center = Vector3.Lerp (triangle[2],triangle[0],0.5f);
+				orientation.forward.Normalize();
+				orientation.center = Vector3.Lerp (triangle[2],triangle[0],0.5f);
 			}
-			a.right = new Vector3(a.forward.z,0,-a.forward.x);
-			return a;
+			orientation.right = new Vector3(orientation.forward.z,0,-orientation.forward.x);
+			return orientation;
 		}else{
 			Debug.LogError("Raycast missed");
 		}
-		return a;
+		return orientation;
 	}
 
 }
